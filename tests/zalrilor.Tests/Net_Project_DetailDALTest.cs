@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Configuration;
+using System.Reflection;
 using MySql.Data.MySqlClient;
 using com.alrato.zalrilor.EntityFacade;
 using com.alrato.zalrilor.QueryFacade;
@@ -29,6 +31,25 @@ namespace com.alrato.zalrilor.Tests
                 new[] { a.city, a.code, a.name, a.address, a.lat, a.lng });
             Assert.Equal(new[] { "北京", "PD-001", "朝阳公寓", "北京市朝阳区建国路8号", "39.9042", "116.4074" },
                 new[] { b.city, b.code, b.name, b.address, b.lat, b.lng });
+        }
+
+        [Fact]
+        public void GetObjectsList_DatabaseUnreachableGivesEmptyList()
+        {
+            NameValueCollection settings = ConfigurationManager.AppSettings;
+            FieldInfo readOnly = typeof(NameObjectCollectionBase).GetField("_readOnly", BindingFlags.NonPublic | BindingFlags.Instance);
+            string saved = settings["ConnectString_API"];
+            readOnly.SetValue(settings, false);
+            settings["ConnectString_API"] = "Server=127.0.0.1;Port=1;Database=zalrilor_api;Uid=zalrilor;Pwd=x;SslMode=Disabled;Connection Timeout=2";
+            try
+            {
+                Assert.Empty(new Net_Project_DetailDAL().GetObjectsList());
+            }
+            finally
+            {
+                settings["ConnectString_API"] = saved;
+                readOnly.SetValue(settings, true);
+            }
         }
     }
 }
