@@ -4,6 +4,7 @@
 # 以 root 运行（apt-get、service，以及 MariaDB root 的本地 socket 登录）。
 set -e
 cd "$(dirname "$0")/.."
+export PATH="$PATH:/usr/sbin:/sbin"
 
 DB_USER=zalrilor
 DB_PASSWORD=zalrilor_pwd
@@ -32,8 +33,8 @@ echo "MariaDB ready: database $API_DB"
 
 # SQL Server 替身：每次启动都重建数据库 $SQLSERVER_DB 并执行 T-SQL 结构脚本
 dotnet build stubs/SqlServer -c Release -v q -nologo
-if [ -f "$STANDIN_PID" ]; then
-    kill "$(cat "$STANDIN_PID")" 2>/dev/null || true
+if [ -f "$STANDIN_PID" ] && grep -q SqlServer.dll "/proc/$(cat "$STANDIN_PID")/cmdline" 2>/dev/null; then
+    kill "$(cat "$STANDIN_PID")"
     sleep 1
 fi
 setsid dotnet stubs/SqlServer/bin/Release/net10.0/SqlServer.dll src/Sql/zalrilor_SqlServer.sql \
