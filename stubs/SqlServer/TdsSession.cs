@@ -90,11 +90,12 @@ namespace com.alrato.zalrilor.Stubs.SqlServer
         private byte[] ReadMessage(out byte type)
         {
             MemoryStream body = new MemoryStream();
+            type = 0;
             while (true)
             {
                 byte[] header = ReadExactly(8);
-                type = header == null ? (byte)0 : header[0];
                 if (header == null) return null;
+                type = header[0];
                 byte[] payload = ReadExactly(((header[2] << 8) | header[3]) - 8);
                 if (payload == null) return null;
                 body.Write(payload, 0, payload.Length);
