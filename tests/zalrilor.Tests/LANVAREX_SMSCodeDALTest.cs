@@ -23,6 +23,7 @@ namespace com.alrato.zalrilor.Tests
             string mobile = TestData.Key("1");
             LANVAREX_SMSCode a = Insert(mobile, 1, "111111", 1);
             LANVAREX_SMSCode b = Insert(mobile, 1, "222222", 1);
+            Insert(mobile, 2, "333333", 1);
 
             LANVAREX_SMSCode newest = dal.GetObjectByTradeTypeAndMobile(Register, mobile);
             Assert.Equal(new object[] { b.ID, (byte)1, "222222", b.ExpireTime, (LANVAREX_SMSCode.EnumStatus)0, 0 },

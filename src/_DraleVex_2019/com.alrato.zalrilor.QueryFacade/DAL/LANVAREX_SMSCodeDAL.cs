@@ -215,9 +215,12 @@ namespace com.alrato.zalrilor.QueryFacade
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("SELECT TOP 1 * FROM LANVAREX_SMSCode ");
-            strSql.Append(" WHERE mobileNo=@mobileNo and datetime>=@lastTime ");
+            strSql.Append(" WHERE TradeType=@TradeType and mobileNo=@mobileNo and datetime>=@lastTime ");
             strSql.Append(" order by id desc");
             SqlCommand cmd = new SqlCommand(strSql.ToString());
+
+            cmd.Parameters.Add("@TradeType", SqlDbType.TinyInt, 1);
+            cmd.Parameters["@TradeType"].Value = tradeType;
 
             cmd.Parameters.Add("@mobileNo", SqlDbType.VarChar, 200);
             cmd.Parameters["@mobileNo"].Value = mobileNo;
