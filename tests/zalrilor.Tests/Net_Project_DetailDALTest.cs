@@ -34,7 +34,7 @@ namespace com.alrato.zalrilor.Tests
         }
 
         [Fact]
-        public void GetObjectsList_DatabaseUnreachableGivesEmptyList()
+        public void GetObjectsList_DatabaseUnreachableThrows()
         {
             NameValueCollection settings = ConfigurationManager.AppSettings;
             FieldInfo readOnly = typeof(NameObjectCollectionBase).GetField("_readOnly", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -43,7 +43,7 @@ namespace com.alrato.zalrilor.Tests
             settings["ConnectString_API"] = "Server=127.0.0.1;Port=1;Database=zalrilor_api;Uid=zalrilor;Pwd=x;SslMode=Disabled;Connection Timeout=2";
             try
             {
-                Assert.Empty(new Net_Project_DetailDAL().GetObjectsList());
+                Assert.Throws<MySqlException>(() => new Net_Project_DetailDAL().GetObjectsList());
             }
             finally
             {

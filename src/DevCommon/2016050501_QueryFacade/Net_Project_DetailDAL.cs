@@ -43,6 +43,7 @@ namespace com.alrato.zalrilor.QueryFacade
             catch (Exception ex)
             {
                 string strErr = ex.ToString();
+                throw;
             }
             finally
             {
