@@ -12,7 +12,7 @@ namespace com.alrato.zalrilor.Tests
             SYS_SMSSendList model = new SYS_SMSSendList
             {
                 SendPhoneNo = phone, SendContent = "您的验证码是123456", MaxSendCount = 3, SMSType = (LANVAREX_SMSCode.EnumSMSTradeType)2, IsFixTime = isFixTime,
-                FixTime = TestData.Time(fixHours), TaskType = 1, TaskID = 42, FailCount = 0, SmsSign = "【后台】", TradeCode = "T1", MerchantID = "M1", OrderNo = TestData.Key("o"),
+                FixTime = TestData.Time(fixHours), TaskType = 1, TaskID = 42, FailCount = 0, SmsSign = "【后台】", TradeCode = "T1", MerchantID = "M1", OrderNo = TestData.Key("o"), SmsTypeID = 7,
             };
             Assert.Equal(1, new SYS_SMSSendListDAL().Insert(model));
             return model;
@@ -38,8 +38,8 @@ namespace com.alrato.zalrilor.Tests
 
             List<SYS_SMSSendList> due = Due(phone);
             SYS_SMSSendList got = Assert.Single(due);
-            Assert.Equal(new object[] { a.ID, 2, "网关超时", "您的验证码是123456", (LANVAREX_SMSCode.EnumSMSTradeType)2, 3, 42, "【后台】", a.OrderNo, a.FixTime },
-                new object[] { got.ID, got.FailCount, got.FailMessage, got.SendContent, got.SMSType, got.MaxSendCount, got.TaskID, got.SmsSign, got.OrderNo, got.FixTime });
+            Assert.Equal(new object[] { a.ID, 2, "网关超时", "您的验证码是123456", (LANVAREX_SMSCode.EnumSMSTradeType)2, 3, 42, "【后台】", a.OrderNo, a.FixTime, 7 },
+                new object[] { got.ID, got.FailCount, got.FailMessage, got.SendContent, got.SMSType, got.MaxSendCount, got.TaskID, got.SmsSign, got.OrderNo, got.FixTime, got.SmsTypeID });
         }
 
         [Fact]

@@ -144,6 +144,7 @@ namespace com.alrato.zalrilor.QueryFacade
             if (reader["TradeCode"] != DBNull.Value) model.TradeCode = (string)reader["TradeCode"];
             if (reader["MerchantID"] != DBNull.Value) model.MerchantID = reader["MerchantID"].ToString();
             if (reader["OrderNo"] != DBNull.Value) model.OrderNo = (string)reader["OrderNo"];
+            if (reader["SmsTypeID"] != DBNull.Value) model.SmsTypeID = (int)reader["SmsTypeID"];
 
             return model;
         }
