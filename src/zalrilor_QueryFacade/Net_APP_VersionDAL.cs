@@ -22,9 +22,9 @@ namespace com.alrato.zalrilor.QueryFacade
 		{
 			StringBuilder strSql=new StringBuilder();
             strSql.Append("insert into Net_APP_Version(");
-            strSql.Append("AppCode,VersionApp,CreateTime,AndriodUrl,IosUrl,UpgradeSelect,UpgradeContent,Status,ChannelNumber)");
+            strSql.Append("AppCode,VersionApp,CreateTime,AndriodUrl,IosUrl,UpgradeSelect,UpgradeContent,Status,ChannelNumber,APPType)");
 			strSql.Append(" values (");
-			strSql.Append("@AppCode,@VersionApp,@CreateTime,@AndriodUrl,@IosUrl,@UpgradeSelect,@UpgradeContent,@Status,@ChannelNumber)");
+			strSql.Append("@AppCode,@VersionApp,@CreateTime,@AndriodUrl,@IosUrl,@UpgradeSelect,@UpgradeContent,@Status,@ChannelNumber,@APPType)");
 			strSql.Append(";select @ID = @@IDENTITY");
 			SqlCommand command = new SqlCommand(strSql.ToString());
 			command.Parameters.Add("@ID", SqlDbType.Int);
@@ -47,6 +47,8 @@ namespace com.alrato.zalrilor.QueryFacade
             command.Parameters["@Status"].Value = model.Status;
             command.Parameters.Add("@ChannelNumber", SqlDbType.VarChar, 100);
             command.Parameters["@ChannelNumber"].Value = model.ChannelNumber;
+            command.Parameters.Add("@APPType", SqlDbType.Int, 4);
+            command.Parameters["@APPType"].Value = model.APPType;
             DataAccess dataAccess = new DataAccess();
             int result = dataAccess.ExecuteNonQuery(command);
 			
@@ -75,6 +77,7 @@ namespace com.alrato.zalrilor.QueryFacade
 			strSql.Append("UpgradeSelect=@UpgradeSelect,");
 			strSql.Append("UpgradeContent=@UpgradeContent,");
 			strSql.Append("ChannelNumber=@ChannelNumber,");
+			strSql.Append("APPType=@APPType,");
 			strSql.Append("Status=@Status");
 			strSql.Append(" where ID=@ID");
             SqlCommand command = new SqlCommand(strSql.ToString());
@@ -94,6 +97,8 @@ namespace com.alrato.zalrilor.QueryFacade
             command.Parameters["@ChannelNumber"].Value = model.ChannelNumber;
             command.Parameters.Add("@Status", SqlDbType.Int, 4);
             command.Parameters["@Status"].Value = model.Status;
+            command.Parameters.Add("@APPType", SqlDbType.Int, 4);
+            command.Parameters["@APPType"].Value = model.APPType;
             command.Parameters.Add("@ID", SqlDbType.Int, 4);
             command.Parameters["@ID"].Value = model.ID;
             DataAccess dataAccess = new DataAccess();

@@ -13,11 +13,9 @@ namespace com.alrato.zalrilor.Tests
             Net_APP_Version model = new Net_APP_Version
             {
                 AppCode = appCode, VersionApp = version, CreateTime = TestData.Time(0), AndriodUrl = "a.apk", IosUrl = "ios",
-                UpgradeSelect = (Net_APP_Version.EnumUpgradeSelect)1, UpgradeContent = "修复问题", ChannelNumber = "ch", Status = (EnumCommonStatus)status,
+                UpgradeSelect = (Net_APP_Version.EnumUpgradeSelect)1, UpgradeContent = "修复问题", ChannelNumber = "ch", Status = (EnumCommonStatus)status, APPType = appType,
             };
             Assert.True(new Net_APP_VersionDAL().Insert(model));
-            // APPType 不由 DAL 写入
-            TestData.Execute("update Net_APP_Version set APPType=" + appType + " where ID=" + model.ID);
             return model;
         }
 
@@ -30,6 +28,7 @@ namespace com.alrato.zalrilor.Tests
             Net_APP_Version b = Insert(app, 2, 0, 1);
 
             b.UpgradeContent = "新版本";
+            b.APPType = 2;
             Assert.True(dal.Update(b));
             Assert.True(dal.UpdateStatus(b.ID, (EnumCommonStatus)1));
 
@@ -38,9 +37,9 @@ namespace com.alrato.zalrilor.Tests
             Assert.Equal((EnumCommonStatus)1, got.Status);
             Assert.Equal((Net_APP_Version.EnumUpgradeSelect)1, got.UpgradeSelect);
             Assert.Equal(b.CreateTime, got.CreateTime);
-            Assert.Equal(1, got.APPType);
+            Assert.Equal(2, got.APPType);
 
-            Assert.Equal(b.ID, dal.GetModelByAppCode(app, 1, (EnumCommonStatus)1, 1).ID);
+            Assert.Equal(b.ID, dal.GetModelByAppCode(app, 1, (EnumCommonStatus)1, 2).ID);
             Assert.Equal(app, dal.GetDataSet(a.ID).Tables[0].Rows[0]["AppCode"]);
 
             int count;
