@@ -254,7 +254,7 @@ namespace com.alrato.zalrilor.QueryFacade
             if (reader["RounterRedirectPath"] != DBNull.Value)
                 model.RounterRedirectPath = reader["RounterRedirectPath"].ToString().Trim();
             if (reader["RounterStatus"] != DBNull.Value)
-                model.RounterStatus = (EnumCommonStatus)(int.Parse(reader["RounterStatus"].ToString()));
+                model.RounterStatus = (EnumCommonStatus)int.Parse(reader["RounterStatus"].ToString());
             if (reader["InTime"] != DBNull.Value)
                 model.InTime = DateTime.Parse(reader["InTime"].ToString());
             return model;

@@ -110,7 +110,7 @@ namespace com.alrato.zalrilor.QueryFacade
         public int Delete(int id)
         {
             string sql = "DELETE LANVAREX_SMSCode WHERE  ID=@ID";
-            SqlCommand cmd = new SqlCommand(sql.ToString());
+            SqlCommand cmd = new SqlCommand(sql);
             cmd.Parameters.Add("@ID", SqlDbType.Int, 4);
             cmd.Parameters["@ID"].Value = id;
             DataAccess da = new DataAccess();

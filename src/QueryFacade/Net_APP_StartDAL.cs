@@ -260,7 +260,7 @@ namespace com.alrato.zalrilor.QueryFacade
 			if(reader["CreateTime"]!=DBNull.Value)
 				model.CreateTime=(DateTime)reader["CreateTime"];
 			if(reader["Status"]!=DBNull.Value)
-				model.Status=(com.alrato.zalrilor.EntityFacade.EnumCommonStatus)reader["Status"];
+				model.Status=(EnumCommonStatus)reader["Status"];
 			if(reader["StartTime"]!=DBNull.Value)
 				model.StartTime=(DateTime)reader["StartTime"];
 			if(reader["EndTime"]!=DBNull.Value)

@@ -16,7 +16,7 @@ namespace com.alrato.zalrilor.QueryFacade
 
         public virtual string GetConnectionString()
         {
-            return System.Configuration.ConfigurationManager.AppSettings["ConnectString"];
+            return ConfigurationManager.AppSettings["ConnectString"];
         }
         /// <summary>
         /// 根据ID取出对象

@@ -133,7 +133,7 @@ namespace com.alrato.zalrilor.QueryFacade
             if (reader["SendPhoneNo"] != DBNull.Value) model.SendPhoneNo = (string)reader["SendPhoneNo"];
             if (reader["SendContent"] != DBNull.Value) model.SendContent = (string)reader["SendContent"];
             if (reader["MaxSendCount"] != DBNull.Value) model.MaxSendCount = (int)reader["MaxSendCount"];
-            if (reader["SMSType"] != DBNull.Value) model.SMSType = (LANVAREX_SMSCode.EnumSMSTradeType)(int)(byte)int.Parse(reader["SMSType"].ToString());
+            if (reader["SMSType"] != DBNull.Value) model.SMSType = (LANVAREX_SMSCode.EnumSMSTradeType)(byte)int.Parse(reader["SMSType"].ToString());
             if (reader["IsFixTime"] != DBNull.Value) model.IsFixTime = int.Parse(reader["IsFixTime"].ToString());
             if (reader["FixTime"] != DBNull.Value) model.FixTime = (DateTime)reader["FixTime"];
             if (reader["TaskType"] != DBNull.Value) model.TaskType = int.Parse(reader["TaskType"].ToString());

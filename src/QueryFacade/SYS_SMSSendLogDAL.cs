@@ -110,16 +110,16 @@ namespace com.alrato.zalrilor.QueryFacade
         {
             SYS_SMSSendLog model = new SYS_SMSSendLog();
 		     
-			if (reader["ID"] != DBNull.Value) model.ID = (int)(reader["ID"]);
-			if (reader["RequestSerialNo"] != DBNull.Value) model.RequestSerialNo = (string)(reader["RequestSerialNo"]);
-			if (reader["TradeType"] != DBNull.Value) model.TradeType = (int.Parse(reader["TradeType"].ToString()));
-			if (reader["Data"] != DBNull.Value) model.Data = (string)(reader["Data"]);
-			if (reader["ResponseData"] != DBNull.Value) model.ResponseData = (string)(reader["ResponseData"]);
-			if (reader["LocalIP"] != DBNull.Value) model.LocalIP = (string)(reader["LocalIP"]);
-			if (reader["DateTime"] != DBNull.Value) model.DateTime = (DateTime)(reader["DateTime"]);
-			if (reader["ReturnTime"] != DBNull.Value) model.ReturnTime = (DateTime)(reader["ReturnTime"]);
-			if (reader["ResultCode"] != DBNull.Value) model.ResultCode = (string)(reader["ResultCode"]);
-			if (reader["ResultMessage"] != DBNull.Value) model.ResultMessage = (string)(reader["ResultMessage"]);
+			if (reader["ID"] != DBNull.Value) model.ID = (int)reader["ID"];
+			if (reader["RequestSerialNo"] != DBNull.Value) model.RequestSerialNo = (string)reader["RequestSerialNo"];
+			if (reader["TradeType"] != DBNull.Value) model.TradeType = int.Parse(reader["TradeType"].ToString());
+			if (reader["Data"] != DBNull.Value) model.Data = (string)reader["Data"];
+			if (reader["ResponseData"] != DBNull.Value) model.ResponseData = (string)reader["ResponseData"];
+			if (reader["LocalIP"] != DBNull.Value) model.LocalIP = (string)reader["LocalIP"];
+			if (reader["DateTime"] != DBNull.Value) model.DateTime = (DateTime)reader["DateTime"];
+			if (reader["ReturnTime"] != DBNull.Value) model.ReturnTime = (DateTime)reader["ReturnTime"];
+			if (reader["ResultCode"] != DBNull.Value) model.ResultCode = (string)reader["ResultCode"];
+			if (reader["ResultMessage"] != DBNull.Value) model.ResultMessage = (string)reader["ResultMessage"];
 
             return model;
         }
