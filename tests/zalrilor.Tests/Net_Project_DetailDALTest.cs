@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Configuration;
-using System.Reflection;
 using MySql.Data.MySqlClient;
 using com.alrato.zalrilor.EntityFacade;
 using com.alrato.zalrilor.QueryFacade;
@@ -36,20 +34,8 @@ namespace com.alrato.zalrilor.Tests
         [Fact]
         public void GetObjectsList_DatabaseUnreachableThrows()
         {
-            NameValueCollection settings = ConfigurationManager.AppSettings;
-            FieldInfo readOnly = typeof(NameObjectCollectionBase).GetField("_readOnly", BindingFlags.NonPublic | BindingFlags.Instance);
-            string saved = settings["ConnectString_API"];
-            readOnly.SetValue(settings, false);
-            settings["ConnectString_API"] = "Server=127.0.0.1;Port=1;Database=zalrilor_api;Uid=zalrilor;Pwd=x;SslMode=Disabled;Connection Timeout=2";
-            try
-            {
-                Assert.Throws<MySqlException>(() => new Net_Project_DetailDAL().GetObjectsList());
-            }
-            finally
-            {
-                settings["ConnectString_API"] = saved;
-                readOnly.SetValue(settings, true);
-            }
+            TestData.WithSetting("ConnectString_API", "Server=127.0.0.1;Port=1;Database=zalrilor_api;Uid=zalrilor;Pwd=x;SslMode=Disabled;Connection Timeout=2",
+                () => Assert.Throws<MySqlException>(() => new Net_Project_DetailDAL().GetObjectsList()));
         }
     }
 }

@@ -1,6 +1,13 @@
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Data.SqlClient;
+using System.Reflection;
 using com.alrato.zalrilor.FrameWork;
+using Xunit;
+
+// WithSetting 改的是全进程共用的配置，测试不并行
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace com.alrato.zalrilor.Tests
 {
@@ -9,6 +16,11 @@ namespace com.alrato.zalrilor.Tests
     /// </summary>
     public static class TestData
     {
+        /// <summary>
+        /// 指向无人监听的端口
+        /// </summary>
+        public const string SqlServerUnreachable = "Data Source=127.0.0.1,1;Initial Catalog=zalrilor;User ID=zalrilor;Password=x;Encrypt=false;Connect Timeout=2";
+
         public static string Key(string prefix)
         {
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -37,6 +49,27 @@ namespace com.alrato.zalrilor.Tests
         public static void Execute(string sql)
         {
             new DataAccess().ExecuteNonQuery(new SqlCommand(sql));
+        }
+
+        /// <summary>
+        /// 临时改写 appSettings 中的一项（如指向无人监听的端口），执行后还原
+        /// </summary>
+        public static void WithSetting(string key, string value, Action action)
+        {
+            NameValueCollection settings = ConfigurationManager.AppSettings;
+            FieldInfo readOnly = typeof(NameObjectCollectionBase).GetField("_readOnly", BindingFlags.NonPublic | BindingFlags.Instance);
+            string saved = settings[key];
+            readOnly.SetValue(settings, false);
+            settings[key] = value;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                settings[key] = saved;
+                readOnly.SetValue(settings, true);
+            }
         }
     }
 }
