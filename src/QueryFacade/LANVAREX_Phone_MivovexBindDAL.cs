@@ -193,6 +193,7 @@ namespace com.alrato.zalrilor.QueryFacade
             strSql.Append(" ImgUrl = @ImgUrl , ");
             strSql.Append(" InsertTime = @InsertTime , ");
             strSql.Append(" access_token = @access_token , ");
+            strSql.Append(" refresh_token = @refresh_token , ");
             strSql.Append(" access_token_time = getdate() , ");
             strSql.Append(" access_token_expires_in = @access_token_expires_in  ");
             strSql.Append(" where ID=@ID ");

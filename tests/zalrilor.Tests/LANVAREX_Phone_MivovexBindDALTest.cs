@@ -32,6 +32,7 @@ namespace com.alrato.zalrilor.Tests
                 model = dal.GetModel(uid, wechat, da);
                 model.PhoneNo = phone;
                 model.access_token = "at2";
+                model.refresh_token = "rt2";
                 model.InsertTime = TestData.Time(-1);
                 Assert.True(dal.Update(model, da));
             }
@@ -47,7 +48,7 @@ namespace com.alrato.zalrilor.Tests
 
             Assert.True(dal.Exist(model));
             LANVAREX_Phone_MivovexBind got = dal.GetModel(uid, wechat);
-            Assert.Equal(new object[] { model.ID, "绑定", 1, phone, wechat, "v1", (EnumRegSource)2, (EnumGender)1, "at2", "rt1", 7200, model.InsertTime },
+            Assert.Equal(new object[] { model.ID, "绑定", 1, phone, wechat, "v1", (EnumRegSource)2, (EnumGender)1, "at2", "rt2", 7200, model.InsertTime },
                 new object[] { got.ID, got.Memo, got.Status, got.PhoneNo, got.AccountType, got.VarID, got.RegSource, got.Gender, got.access_token, got.refresh_token, got.access_token_expires_in, got.InsertTime });
             Assert.True(Math.Abs((got.access_token_time - DateTime.Now).TotalSeconds) < 60);
             Assert.Equal(model.ID, dal.GetModel(phone, uid, wechat).ID);
