@@ -202,7 +202,7 @@ namespace com.alrato.zalrilor.QueryFacade
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
             finally
             {
@@ -239,7 +239,7 @@ namespace com.alrato.zalrilor.QueryFacade
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
             finally
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using com.alrato.zalrilor.EntityFacade;
 using com.alrato.zalrilor.QueryFacade;
 using Xunit;
@@ -76,6 +77,17 @@ namespace com.alrato.zalrilor.Tests
             Assert.Equal(1, dal.GetTotalDayCountByMobileNo(mobile, DateTime.Now, 1));
             Assert.Equal(1, dal.GetTotalDayCountByMobileNo(mobile, DateTime.Now.AddDays(-1), 1));
             Assert.Equal(0, dal.GetTotalDayCountByMobileNo(mobile, DateTime.Now.AddDays(-2), 1));
+        }
+
+        [Fact]
+        public void SentSince_DatabaseUnreachableThrows()
+        {
+            LANVAREX_SMSCodeDAL dal = new LANVAREX_SMSCodeDAL();
+            TestData.WithSetting("ConnectString", TestData.SqlServerUnreachable, () =>
+            {
+                Assert.Throws<SqlException>(() => dal.GetObjectByTradeTypeAndMemID(Register, "13800138000", DateTime.Now));
+                Assert.Throws<SqlException>(() => dal.GetObjectByTradeTypeAndMemID(1, "13800138000", DateTime.Now));
+            });
         }
     }
 }
