@@ -50,7 +50,7 @@ namespace com.alrato.zalrilor.QueryFacade
             }
             catch (Exception)
             {
-                return false;
+                throw;
             }
             finally
             {

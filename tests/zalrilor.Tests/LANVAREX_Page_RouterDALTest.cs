@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using com.alrato.zalrilor.EntityFacade;
 using com.alrato.zalrilor.QueryFacade;
 using Xunit;
@@ -46,6 +47,13 @@ namespace com.alrato.zalrilor.Tests
         public void Exists_FalseForAnUnknownKey()
         {
             Assert.False(new LANVAREX_Page_RouterDAL().Exists(TestData.Key("none")));
+        }
+
+        [Fact]
+        public void Exists_DatabaseUnreachableThrows()
+        {
+            TestData.WithSetting("ConnectString", TestData.SqlServerUnreachable,
+                () => Assert.Throws<SqlException>(() => new LANVAREX_Page_RouterDAL().Exists("home")));
         }
     }
 }
