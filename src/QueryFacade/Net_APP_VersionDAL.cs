@@ -178,7 +178,7 @@ namespace com.alrato.zalrilor.QueryFacade
 
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select  top 1 * from Net_APP_Version ");
-            strSql.Append(" where AppCode=@AppCode and VersionApp>@VersionApp and Status = 1 and APPType=@APPType order by VersionApp desc");
+            strSql.Append(" where AppCode=@AppCode and VersionApp>@VersionApp and Status = @Status and APPType=@APPType order by VersionApp desc");
             SqlCommand command = new SqlCommand(strSql.ToString());
             command.Parameters.Add("@AppCode", SqlDbType.VarChar, 50);
             command.Parameters["@AppCode"].Value = appCode;

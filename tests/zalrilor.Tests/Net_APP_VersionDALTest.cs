@@ -49,7 +49,7 @@ namespace com.alrato.zalrilor.Tests
         }
 
         [Fact]
-        public void GetModelByAppCode_SkipsLowerDisabledAndOtherTypeVersions()
+        public void GetModelByAppCode_SkipsLowerOtherStatusAndOtherTypeVersions()
         {
             Net_APP_VersionDAL dal = new Net_APP_VersionDAL();
             string app = TestData.Key("app");
@@ -61,6 +61,7 @@ namespace com.alrato.zalrilor.Tests
             Insert(app, 4, 1, 1);
             Insert(app, 5, 1, 1);
             Assert.Equal(5, dal.GetModelByAppCode(app, 3, (EnumCommonStatus)1, 1).VersionApp);
+            Assert.Equal(9, dal.GetModelByAppCode(app, 3, (EnumCommonStatus)0, 1).VersionApp);
         }
 
         [Fact]
